@@ -452,7 +452,7 @@ public class DragScript : MonoBehaviour
         GetComponent<CapsuleCollider>().enabled = true;
     }
 
-    private void hideBalloon()
+    public void hideBalloon()
     {
         transform.Find("balloon_model").GetComponent<MeshRenderer>().enabled = false;
         transform.Find("rope").GetComponent<SkinnedMeshRenderer>().enabled = false;

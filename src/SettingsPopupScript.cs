@@ -90,6 +90,7 @@ public class SettingsPopupScript : MonoBehaviour
     }
 
     public void setButtonActive() {
+        settingsButton.interactable = true;
     }
 
     // Update is called once per frame
