@@ -1,0 +1,181 @@
+using System;
+using System.Linq;
+using Xunit;
+
+/// <summary>The jobs of ../shared/JOBS.md, each through the scene that the example builds, driven as the example drives it.</summary>
+public class JobTests {
+    // A player who has answered the consent dialog and played once, so no tutorial shows.
+    static string Returning(params string[] more) => Play.Saved(new[] { "setPrivacyFlags=1", "numGamesPlayed=1" }.Concat(more).ToArray());
+
+    static Play Started(params string[] saved) {
+        Play play = new Play(Returning(saved));
+        Assert.Contains("[ads] banner shown", play.Do("click play"));
+        return play;
+    }
+
+    [Fact]
+    public void StartLaysTheSavedLevelTheSameWayEachTime() {
+        Play first = new Play(Returning());
+        string printed = first.Printed();
+        Assert.Contains("[analytics] initialized", printed);
+        Assert.Contains("[facebook] app activated", printed);
+        Assert.NotNull(first.Find("GameAnalytics(Clone)"));
+        Assert.NotNull(first.Find("IronSourceEvents(Clone)"));
+        Assert.NotNull(first.All("UnityEngine.Skybox")[0].material);
+        float maxY = first.Data.maxY;
+        Assert.Equal(3350f, maxY);
+        dynamic[] obstacles = first.All("ObstacleScript");
+        Assert.True(obstacles.Length > 5);
+        Assert.All(obstacles, o => Assert.InRange((float)o.transform.position.y, 200f, maxY - 100));
+        Assert.Null(first.Find("powerup(Clone)"));
+        Assert.Contains("[facebook] app activated", first.Do("pause") + first.Do("resume"));
+
+        Assert.Equal(first.Layout(), new Play(first.prefs).Layout());
+        Assert.NotEqual(first.Layout(), new Play(Returning("currentLvl=2")).Layout());
+    }
+
+    [Fact]
+    public void ConsentIsAskedUntilAnswered() {
+        Play first = new Play();
+        Assert.Contains("[consent] dialog shown", first.Printed());
+        string answered = first.Do("consent off on");
+        Assert.Contains("[facebook] app event usage limited", answered);
+        Assert.Contains("[ads] data privacy consent granted", answered);
+        Assert.Contains("[consent] global data privacy consent granted", answered);
+        Assert.Equal("no consent dialog is shown", first.Do("consent on on"));
+
+        Play second = new Play(first.prefs);
+        Assert.DoesNotContain("[consent]", second.Printed());
+        Assert.Contains("[ads] data privacy consent revoked", new Play().Do("consent on off"));
+    }
+
+    [Fact]
+    public void FirstGameShowsTheTutorialUntilATap() {
+        Play play = new Play(Play.Saved("setPrivacyFlags=1"));
+        string started = play.Do("click play");
+        Assert.Contains("[analytics] progression Start level_1", started);
+        Assert.Contains("[haptic] HeavyImpact", started);
+        Assert.Contains("[tutorial]", started);
+        Assert.DoesNotContain("[main_menu]", started);
+        Assert.Equal(1, (int)play.Data.numGamesPlayed);
+        Assert.Contains("[tutorial]", play.Do("wait 2"));
+        Assert.DoesNotContain("[tutorial]", play.Do("press 540"));
+        Assert.Contains("released", play.Do("wait 0.1"));
+        Assert.Contains("held", play.Do("press 540"));
+
+        Play timedOut = new Play(Play.Saved("setPrivacyFlags=1"));
+        timedOut.Do("click play");
+        Assert.DoesNotContain("[tutorial]", timedOut.Do("wait 3"));
+        Assert.Equal(1, (int)new Play(play.prefs).Data.numGamesPlayed);
+    }
+
+    [Fact]
+    public void StartingUnlocksBalloonsByGamesAndDays() {
+        Play hundredth = Started("numGamesPlayed=99");
+        Assert.True(hundredth.Data.unlockedBalloons[5]);
+        Assert.True(hundredth.Data.newBalloon);
+
+        string yesterday = DateTime.Now.AddHours(-30).Ticks.ToString();
+        Assert.True(Started("consecutiveDays=2", "lastDayPlayed=" + yesterday).Data.unlockedBalloons.ContainsKey(4));
+        Play earlierToday = Started("consecutiveDays=2", "lastDayPlayed=" + DateTime.Now.AddHours(-2).Ticks);
+        Assert.Equal(2, (int)earlierToday.Data.consecutiveDays);
+        Assert.False(earlierToday.Data.unlockedBalloons.ContainsKey(4));
+        Assert.Equal(1, (int)Started("consecutiveDays=2", "lastDayPlayed=" + DateTime.Now.AddDays(-3).Ticks).Data.consecutiveDays);
+    }
+
+    [Fact]
+    public void ATapWhileChoosingABalloonOnlyClosesTheMenu() {
+        Play play = new Play(Returning());
+        play.Do("click balloons");
+        Assert.DoesNotContain("[ads] banner shown", play.Do("click play"));
+        Assert.False(play.Data.inBalloonMenu);
+        Assert.Contains("[main_menu]", play.Do("wait 0.1"));
+        Assert.Contains("[ads] banner shown", play.Do("click play"));
+    }
+
+    [Fact]
+    public void HoldingDeflatesAndDragsReleasingInflatesAndRises() {
+        Play play = Started();
+        string held = play.Do("press 540") + play.Do("wait 0.5");
+        Assert.Contains("held, smoke", held);
+        Assert.Contains("[sound] deflate", held);
+        Assert.True(play.Balloon.transform.localScale.x < 0.1f);
+        play.Do("move 300");
+        float x = play.Balloon.transform.position.x;
+        Assert.True(x > 20, "a finger moving left on the screen moves the balloon to a higher x");
+        play.Do("move 0");
+        float lane = 100 - 236.89f * play.Balloon.transform.localScale.x - 9;
+        Assert.InRange((float)play.Balloon.transform.position.x, x, lane + 0.5f);
+
+        play.Do("move 540");
+        Assert.True(play.Balloon.transform.position.x < x);
+        float y = play.Balloon.transform.position.y, score = play.Data.currentScore;
+        string released = play.Do("release") + play.Do("wait 3");
+        Assert.Contains("[sound] inflate", released);
+        Assert.Contains("released", released);
+        Assert.True(play.Balloon.transform.localScale.x > 0.09f);
+        float climbed = play.Balloon.transform.position.y - y;
+        Assert.True(climbed > 100);
+        Assert.Equal(25, ((float)play.Data.currentScore - score) / climbed, 0);
+        Assert.Equal((float)play.Balloon.transform.position.y, (float)play.Find("camera").transform.position.y + 111.6f, 0);
+        Assert.Contains("design unlock_balloon:balloon_stars", released);
+
+        Play silent = Started("audioOn=0");
+        Assert.DoesNotContain("[sound]", silent.Do("press 540") + silent.Do("release") + silent.Do("wait 1"));
+    }
+
+    static string Lose(Play play) => play.Do("press 540") + play.Do("wait 3.2");
+
+    [Fact]
+    public void TooSmallFallsAndTooBigPops() {
+        Play play = Started();
+        string fallen = play.Do("press 540") + play.Do("wait 2.2");
+        Assert.Contains("popped", fallen);
+        Assert.Contains("falling balloon", fallen);
+        Assert.DoesNotContain("[lose_screen]", fallen);
+        Assert.Contains("[lose_screen]", play.Do("wait 1"));
+        Assert.False(play.Get(play.Find("balloon_model"), "UnityEngine.MeshRenderer").enabled);
+
+        Play big = Started();
+        big.Balloon.transform.localScale = big.Vector(0.39f, 0.39f, 0.39f);
+        Assert.Contains("popped", big.Do("wait 0.2"));
+        Assert.Null(big.Find("balloon(Clone)"));
+        Assert.Contains("[lose_screen]", big.Do("wait 1"));
+    }
+
+    [Fact]
+    public void SavedDataIsThereOnTheNextStart() {
+        Play first = new Play();
+        dynamic gd = first.Data;
+        gd.audioOn = false;
+        gd.vibrationOn = false;
+        gd.highscore = 4321;
+        gd.currentLvl = 7;
+        gd.unlockedBalloons[2] = true;
+        gd.unlockedBalloons[5] = true;
+        gd.chosenBalloonIndex = 5;
+        gd.newBalloon = true;
+        gd.numGamesPlayed = 42;
+        gd.consecutiveDays = 2;
+        gd.lastDayPlayed = new DateTime(2026, 12, 1, 8, 30, 0);
+        gd.setPrivacyFlags = true;
+        gd.lastInsterstitialShown = 40;
+        gd.passedLevelStreak = 3;
+        gd.saveData();
+
+        dynamic next = new Play(first.prefs).Data;
+        foreach (string field in new[] { "audioOn", "vibrationOn", "highscore", "currentLvl", "chosenBalloonIndex", "newBalloon", "numGamesPlayed",
+                "consecutiveDays", "lastDayPlayed", "setPrivacyFlags", "lastInsterstitialShown", "passedLevelStreak" })
+            Assert.Equal(gd.GetType().GetField(field).GetValue(gd), next.GetType().GetField(field).GetValue(next));
+        Assert.Equal(new[] { 2, 5 }, ((System.Collections.Generic.IEnumerable<int>)next.unlockedBalloons.Keys).OrderBy(k => k));
+    }
+
+    [Fact]
+    public void DragPlaneFollowsTheLargerAxis() {
+        UI.Pagination.DragEventAnalysis.eDragPlane Plane(float x, float y) =>
+            new UI.Pagination.DragEventAnalysis(new UnityEngine.EventSystems.PointerEventData { delta = new UnityEngine.Vector2(x, y) }).DragPlane;
+        Assert.Equal(UI.Pagination.DragEventAnalysis.eDragPlane.Horizontal, Plane(-6, 5));
+        Assert.Equal(UI.Pagination.DragEventAnalysis.eDragPlane.Vertical, Plane(3, -5));
+        Assert.Equal(UI.Pagination.DragEventAnalysis.eDragPlane.None, Plane(4, -4));
+    }
+}
