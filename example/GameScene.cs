@@ -249,10 +249,10 @@ public static class GameScene {
 
 /// <summary>
 /// What the engine's animation clips would do and call: the retry circle's count once a second,
-/// the settings popup opening or closing over 0.3 s, and the lose screen fading in or out.
+/// the settings popup opening or closing over 0.25 s, and the lose screen fading in or out.
 /// </summary>
 public class AnimationClips : MonoBehaviour {
-    const float POPUP_TIME = 0.3f;
+    const float POPUP_TIME = 0.25f;
     public RetryCircleScript retry;
     public SettingsPopupScript settings;
     public LoseScreenScript lose;

@@ -109,8 +109,10 @@ public class Game {
             if ((c != null && !c.enabled) || (g != null && !g.interactable)) return false;
             if (c != null) break;
         }
-        // The tap reaches the button during a frame, after the scene's Start calls.
+        // The finger goes down for a frame; as it lifts, the button takes the tap before the scripts' Update.
+        Input.SetMouseButton(true, Input.mousePosition);
         Engine.Frame(FRAME);
+        Input.SetMouseButton(false, Input.mousePosition);
         if (s is Toggle toggle) toggle.isOn = !toggle.isOn;
         else ((Button)s).onClick.Invoke();
         Engine.Frame(FRAME);

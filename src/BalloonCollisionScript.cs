@@ -7,7 +7,7 @@ using UnityEngine.Events;
 /// </summary>
 public class BalloonCollisionScript : MonoBehaviour {
     const float POWERUP_TIME = 3f;
-    const float REVIVE_GRACE = 1.5f;
+    const float REVIVE_GRACE = 2f;
     const float WIN_RESTART_TIME = 1f;
 
     public ParticleSystem explosion;

@@ -144,6 +144,198 @@ public class JobTests {
     }
 
     [Fact]
+    public void ObstaclesPopTheBalloonAndBreakOnceClimbedPast() {
+        Play play = Started();
+        string climbed = play.Do("wait 6");
+        Assert.Contains("[sound] break", climbed);
+        Assert.Contains("[sound] wood", climbed);
+        Assert.DoesNotContain("triangle", climbed.Substring(climbed.LastIndexOf("ahead:")));
+        string hit = play.Do("wait 3.5");
+        Assert.Contains("popped", hit);
+        Assert.Contains("[lose_screen]", hit);
+        play.Do("click retry_circle");
+        play.Do("ad watch");
+        Assert.Contains("released", play.Do("wait 2.5"));
+
+        Play silent = Started("audioOn=0");
+        Assert.DoesNotContain("[sound]", silent.Do("wait 6"));
+    }
+
+    [Fact]
+    public void ThePowerUpRisesFastBreaksAheadAndEnds() {
+        Play play = Started("currentLvl=5");
+        dynamic power = play.Find("powerup(Clone)");
+        float y = power.transform.position.y;
+        play.Teleport(power.transform.position.x, y - 30);
+        string started = play.Do("wait 0.5");
+        Assert.Contains("POWER-UP", started);
+        Assert.Contains("[sound] powerup", started);
+        Assert.Null(play.Find("powerup(Clone)"));
+        Assert.True(play.Get(play.Find("powerup_particles"), "UnityEngine.ParticleSystem").isPlaying);
+        float top = play.Balloon.transform.position.y;
+        Assert.All(play.All("ObstacleScript").Where(o => o.transform.position.y < top + 450),
+            o => Assert.Empty(((System.Collections.IEnumerable)o.GetComponentsInChildren<UnityEngine.Collider>()).Cast<object>()));
+        string rest = play.Do("wait 2.4");
+        Assert.Contains("POWER-UP", rest);
+        Assert.True(play.Balloon.transform.position.y - top > 400);
+        Assert.DoesNotContain("POWER-UP", play.Do("wait 0.2"));
+        Assert.False(play.Get(play.Find("powerup_particles"), "UnityEngine.ParticleSystem").isPlaying);
+    }
+
+    static string Win(Play play) {
+        play.Teleport(0, play.Data.maxY - 40);
+        return play.Do("wait 0.5");
+    }
+
+    [Fact]
+    public void TheFinishWinsAndLoadsTheNextLevel() {
+        Play play = Started("passedLevelStreak=3");
+        string won = Win(play);
+        Assert.Contains("won", won);
+        Assert.Contains("progress: 1.00", won);
+        Assert.Equal(2, (int)new Play(play.prefs).Data.currentLvl);
+        string next = play.Do("wait 1");
+        Assert.Contains("level: LVL. 2", next);
+        Assert.Contains("design unlock_balloon:balloon_stripes", next);
+        Assert.Equal(4, (int)play.Data.passedLevelStreak);
+        Assert.Equal(new Play(Returning("currentLvl=2")).Layout(), play.Layout());
+    }
+
+    [Fact]
+    public void InterstitialsWaitForEnoughGames() {
+        Play play = Started("numGamesPlayed=10", "lastInsterstitialShown=5");
+        Assert.Contains("[ads] interstitial loaded", Win(play) + play.Do("wait 1"));
+        Assert.Contains("LVL. 2", play.Do("wait 0.2") + play.Do("click play"));
+        string shown = Win(play) + play.Do("wait 1");
+        Assert.Contains("[ads] interstitial shown", shown);
+        Assert.Contains(", won", play.Do("wait 2"));
+        Assert.Contains("level: LVL. 3", play.Do("ad close"));
+        Assert.Equal(12, (int)play.Data.lastInsterstitialShown);
+
+        Play early = Started("numGamesPlayed=10", "lastInsterstitialShown=7");
+        Assert.DoesNotContain("[ads] interstitial", Win(early) + early.Do("wait 1"));
+    }
+
+    [Fact]
+    public void TheLoseScreenCountsDownTheContinueOnce() {
+        Play play = Started();
+        string lost = Lose(play);
+        Assert.Contains("timer_text: 5", lost);
+        Assert.DoesNotContain("GAME OVER", lost);
+        Assert.Contains("timer_text: 4", play.Do("wait 1"));
+        Assert.Contains("[ads] rewarded ad shown", play.Do("click retry_circle"));
+        string revived = play.Do("ad watch");
+        Assert.Contains("size 0.099", revived);
+        Assert.DoesNotContain("[lose_screen]", revived);
+        string again = play.Do("wait 3.2");
+        Assert.Contains("GAME OVER", again);
+        Assert.DoesNotContain("timer_text", again);
+        Assert.Contains("[analytics] progression Fail", play.Do("wait 3"));
+
+        Play waited = Started();
+        Lose(waited);
+        Assert.Contains("timer_text: 1", waited.Do("wait 4"));
+        Assert.Contains("[analytics] progression Fail", waited.Do("wait 1"));
+
+        Play skipped = Started();
+        Lose(skipped);
+        skipped.Do("click retry_circle");
+        Assert.Contains("GAME OVER", skipped.Do("ad skip"));
+        Assert.DoesNotContain("[analytics] progression Fail", skipped.Do("wait 2.9"));
+        Assert.Contains("[analytics] progression Fail", skipped.Do("wait 0.2"));
+
+        Play noAd = Started();
+        noAd.SetStatic("EasyMobile.Advertising", "rewardedAdReady", false);
+        Lose(noAd);
+        string revivedAtOnce = noAd.Do("click retry_circle");
+        Assert.Contains("released", revivedAtOnce);
+        Assert.DoesNotContain("[lose_screen]", revivedAtOnce);
+    }
+
+    [Fact]
+    public void ALossSavesTheBestResetsTheMatchAndReloadsTheLevel() {
+        Play play = Started("numGamesPlayed=5", "passedLevelStreak=2", "highscore=100");
+        string layout = play.Layout();
+        play.SetStatic("EasyMobile.Advertising", "interstitialReady", true);
+        Lose(play);
+        float score = play.Data.currentScore;
+        play.Do("click retry_circle");
+        play.Do("ad skip");
+        string restarted = play.Do("wait 3");
+        Assert.Contains("[leaderboard] score " + Math.Round(score), restarted);
+        Assert.Contains("[analytics] progression Fail level_1", restarted);
+        Assert.Contains("[ads] interstitial shown", restarted);
+        Assert.Equal(0, (int)play.Data.passedLevelStreak);
+        Assert.Equal(0f, (float)play.Data.currentScore);
+        Assert.Equal((int)Math.Round(score), (int)new Play(play.prefs).Data.highscore);
+
+        string reloaded = play.Do("ad close");
+        Assert.Contains("best: " + Math.Round(score), reloaded);
+        Assert.Equal(layout, play.Layout());
+        Assert.DoesNotContain("[ads] banner shown", play.Do("click play"));
+        Assert.Contains("[ads] banner shown", play.Do("wait 0.1") + play.Do("click play"));
+    }
+
+    [Fact]
+    public void ChoosingABalloonPutsItOnWhenUnlocked() {
+        Play play = new Play(Returning("unlockedBalloons=1", "newBalloon=1"));
+        Assert.Contains("badge: NEW", play.Do("wait 0"));
+        float stand = play.Find("balloon_stand").transform.position.y;
+        string open = play.Do("click balloons");
+        Assert.Contains("[balloon_menu]", open);
+        Assert.Contains("[haptic]", open);
+        Assert.DoesNotContain("[main_menu]", open);
+        Assert.NotEqual(stand, (float)play.Find("balloon_stand").transform.position.y);
+        Assert.False(new Play(play.prefs).Data.newBalloon);
+
+        string locked = play.Do("click balloon2");
+        Assert.Contains("challenge: PASS 4 LEVELS IN A ROW", locked);
+        Assert.Contains("look balloon_red", locked);
+        Assert.Contains("look balloon_stars", play.Do("click balloon1"));
+        Assert.Equal(1f, (float)play.Get(play.Find("explosion"), "UnityEngine.ParticleSystem").main.startColor.colorMin.g);
+        Assert.Contains("[main_menu]", play.Do("click close"));
+        Assert.Contains("look balloon_stars", new Play(play.prefs).Do("wait 0"));
+    }
+
+    [Fact]
+    public void SettingsToggleAudioAndVibration() {
+        Play play = new Play(Returning());
+        dynamic button = play.Get(play.Find("settings"), "UnityEngine.UI.Button");
+        Assert.Contains("[haptic]", play.Do("click settings"));
+        Assert.False(button.interactable);
+        Assert.Equal("nothing to click named settings", play.Do("click settings"));
+        string opened = play.Do("wait 0.3");
+        Assert.Contains("audio_label: AUDIO (ON) | vibrate_label: VIBRATE (ON)", opened);
+        Assert.True(button.interactable);
+        Assert.Contains("AUDIO (OFF)", play.Do("click audio_toggle"));
+        Assert.Contains("VIBRATE (OFF)", play.Do("click vibration_toggle"));
+        string closed = play.Do("click settings");
+        Assert.DoesNotContain("audio_label", play.Do("wait 0.3"));
+        Assert.DoesNotContain("[haptic]", closed);
+        Assert.DoesNotContain("[sound]", closed);
+        string started = play.Do("click play");
+        Assert.DoesNotContain("[haptic]", started);
+        Assert.DoesNotContain("[sound]", started);
+        Play next = new Play(play.prefs);
+        next.Do("click settings");
+        Assert.Contains("AUDIO (OFF) | vibrate_label: VIBRATE (OFF)", next.Do("wait 0.3"));
+    }
+
+    [Fact]
+    public void TheHudCountsUpToTheScoreAndShowsTheLevel() {
+        Play play = Started("highscore=123", "currentLvl=3");
+        string start = play.Do("wait 0");
+        Assert.Contains("start_level: 3 | end_level: 4", start);
+        play.Do("wait 1");
+        float score = play.Data.currentScore;
+        int shown = int.Parse(System.Text.RegularExpressions.Regex.Match(play.Do("wait 0"), @"score: (\d+)").Groups[1].Value);
+        Assert.InRange(shown, 1, score);
+        Assert.Contains("best: 123 | level: LVL. 3", new Play(play.prefs).Printed() + new Play(play.prefs).Do("wait 0"));
+        float bar = float.Parse(System.Text.RegularExpressions.Regex.Match(play.Do("wait 0.5"), @"progress: ([\d.]+)").Groups[1].Value, System.Globalization.CultureInfo.InvariantCulture);
+        Assert.Equal((play.Data.balloonY - play.Data.minY) / (play.Data.maxY - play.Data.minY), bar, 2);
+    }
+
+    [Fact]
     public void SavedDataIsThereOnTheNextStart() {
         Play first = new Play();
         dynamic gd = first.Data;

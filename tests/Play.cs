@@ -45,6 +45,7 @@ public sealed class Play {
 
     /// <summary>What was printed since the last call, then the screen after the command.</summary>
     public string Do(string command) {
+        Console.SetOut(output);
         string screen = game.Do(command);
         return Printed() + screen;
     }

@@ -258,7 +258,7 @@ namespace UnityEngine {
             foreach (Transform c in go.transform.children.ToArray()) Destroy(c.gameObject);
         }
 
-        /// <summary>Builds a scene: objects made by build get their Awake once all are made.</summary>
+        /// <summary>Builds a scene: objects made by build get their Awake once all are made, then their Start.</summary>
         internal static void Load(Action build) {
             foreach (GameObject go in objects.ToArray()) go.destroyed = true;
             objects.Clear();
@@ -268,6 +268,14 @@ namespace UnityEngine {
             build();
             loading = false;
             foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToArray()) AwakeAll(go);
+            StartAll();
+        }
+
+        static void StartAll() {
+            foreach (MonoBehaviour mb in Behaviours().Where(b => !b.started)) {
+                mb.started = true;
+                Send(mb, "Start");
+            }
         }
 
         /// <summary>Runs one frame of deltaTime seconds; nothing runs while paused.</summary>
@@ -275,10 +283,7 @@ namespace UnityEngine {
             if (paused) return;
             Time.frameDeltaTime = deltaTime * Time.timeScale;
             Time.time += Time.frameDeltaTime;
-            foreach (MonoBehaviour mb in Behaviours().Where(b => !b.started)) {
-                mb.started = true;
-                Send(mb, "Start");
-            }
+            StartAll();
             while (Time.fixedTime + Time.fixedDeltaTime <= Time.time + 1e-4f) {
                 Time.fixedTime += Time.fixedDeltaTime;
                 Time.inFixedStep = true;
