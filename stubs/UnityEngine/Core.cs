@@ -216,9 +216,7 @@ namespace UnityEngine {
             Type t = mb.GetType();
             if (!methods.TryGetValue((t, method), out MethodInfo m))
                 methods[(t, method)] = m = t.GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (m != null && m.GetParameters().Length == args.Length) {
-                try { m.Invoke(mb, args); } catch (TargetInvocationException e) { throw e.InnerException; }
-            }
+            if (m != null && m.GetParameters().Length == args.Length) m.Invoke(mb, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
 
         static IEnumerable<MonoBehaviour> Behaviours() => objects.ToArray().Where(g => !g.destroyed && g.activeInHierarchy)
