@@ -67,7 +67,6 @@ public sealed class Play {
     public dynamic Get(dynamic gameObject, string typeName) =>
         Type("UnityEngine.GameObject").GetMethod("GetComponent").MakeGenericMethod(Type(typeName)).Invoke(gameObject, null);
 
-    public object Static(string typeName, string field) => Type(typeName).GetField(field).GetValue(null);
     public void SetStatic(string typeName, string field, object value) => Type(typeName).GetField(field).SetValue(null, value);
     public dynamic Vector(float x, float y, float z) => Activator.CreateInstance(Type("UnityEngine.Vector3"), x, y, z);
 
