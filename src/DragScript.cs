@@ -311,10 +311,11 @@ public class DragScript : MonoBehaviour
         if (gd.inPowerup)
         {
 
-            // The 30-unit cap rarely binds, so the balloon moves by the full dragX. dragX keeps
-            // its value until the next move or release.
+            // The 30-unit cap rarely binds, so the balloon moves by the full dragX. Each delta is
+            // applied once, so a finger held still moves nothing.
             rb.MovePosition(Vector3.MoveTowards(transform.position,
               new Vector3(transform.position.x + dragX, transform.position.y, transform.position.z), 30.0f));
+            dragX = 0.0f;
             rb.velocity = new Vector3(removex? 0.0f : rb.velocity.x,
                     Mathf.Lerp(rb.velocity.y, powerUpSpeed, 0.1f), rb.velocity.z);
 
@@ -358,6 +359,7 @@ public class DragScript : MonoBehaviour
 
                 rb.MovePosition(Vector3.MoveTowards(transform.position,
                     new Vector3(transform.position.x + dragX, transform.position.y, transform.position.z), 30.0f ));
+                dragX = 0.0f;
                 if (transform.localScale.x > 0.018f )
                 {
                     //update the scale of the balloon
@@ -470,6 +472,9 @@ public class DragScript : MonoBehaviour
     {
         bd.alive = true;
         bd.aliveTime = Time.time;
+        // A release while dead went unseen, so the revived balloon starts untouched.
+        dragging = false;
+        bd.pressed = false;
         rb.velocity = Vector3.zero;
         rb.isKinematic = false;
         rb.useGravity = false;

@@ -120,6 +120,17 @@ public class JobTests {
         Assert.Equal((float)play.Balloon.transform.position.y, (float)play.Find("camera").transform.position.y + 111.6f, 0);
         Assert.Contains("design unlock_balloon:balloon_stars", released);
 
+        Play touched = Started();
+        touched.Touch("Began", 540);
+        touched.Do("wait 0.02");
+        touched.Touch("Moved", 300);
+        touched.Do("wait 0.02");
+        touched.Touch("Stationary", 300);
+        touched.Do("wait 0.02");
+        float still = touched.Balloon.transform.position.x;
+        touched.Do("wait 0.5");
+        Assert.Equal(still, (float)touched.Balloon.transform.position.x);
+
         Play silent = Started("audioOn=0");
         Assert.DoesNotContain("[sound]", silent.Do("press 540") + silent.Do("release") + silent.Do("wait 1"));
     }
@@ -225,9 +236,9 @@ public class JobTests {
         Assert.Contains("timer_text: 4", play.Do("wait 1"));
         Assert.Contains("[ads] rewarded ad shown", play.Do("click retry_circle"));
         string revived = play.Do("ad watch");
-        Assert.Contains("size 0.099", revived);
+        Assert.Contains("size 0.100, released", revived);
         Assert.DoesNotContain("[lose_screen]", revived);
-        string again = play.Do("wait 3.2");
+        string again = Lose(play);
         Assert.Contains("GAME OVER", again);
         Assert.DoesNotContain("timer_text", again);
         Assert.Contains("[analytics] progression Fail", play.Do("wait 3"));

@@ -70,6 +70,17 @@ public sealed class Play {
     public void SetStatic(string typeName, string field, object value) => Type(typeName).GetField(field).SetValue(null, value);
     public dynamic Vector(float x, float y, float z) => Activator.CreateInstance(Type("UnityEngine.Vector3"), x, y, z);
 
+    /// <summary>One finger on the screen in that phase, X pixels across, halfway up.</summary>
+    public void Touch(string phase, float x) {
+        Type touch = Type("UnityEngine.Touch");
+        object t = Activator.CreateInstance(touch);
+        touch.GetField("phase").SetValue(t, Enum.Parse(Type("UnityEngine.TouchPhase"), phase));
+        touch.GetField("position").SetValue(t, Activator.CreateInstance(Type("UnityEngine.Vector2"), x, 960f));
+        Array touches = Array.CreateInstance(touch, 1);
+        touches.SetValue(t, 0);
+        SetStatic("UnityEngine.Input", "touches", touches);
+    }
+
     public void Teleport(float x, float y) => Balloon.transform.position = Vector(x, y, 0);
 
     /// <summary>The obstacles' kinds and places, in the order they were laid.</summary>
