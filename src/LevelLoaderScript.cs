@@ -87,14 +87,14 @@ public class LevelLoaderScript : MonoBehaviour {
 			dialog.Completed += DefaultDialog_Completed;
 			dialog.Show(false);
 		}
-		GameObstacle spikeArea = new GameObstacle();
-		spikeArea.obs = branchSpikes;
-		spikeArea.min_x = 34;
-		spikeArea.max_x = 72;
-		spikeArea.left_rotation = 0;
-		spikeArea.right_rotation = 180;
-		spikeArea.y_axis_rotation = true;
-		spikeArea.height = 140;
+		GameObstacle branchSpikes = new GameObstacle();
+		branchSpikes.obs = this.branchSpikes;
+		branchSpikes.min_x = 34;
+		branchSpikes.max_x = 72;
+		branchSpikes.left_rotation = 0;
+		branchSpikes.right_rotation = 180;
+		branchSpikes.y_axis_rotation = true;
+		branchSpikes.height = 140;
 
 		GameObstacle spinObs = new GameObstacle();
 		spinObs.obs = this.spinObs;
@@ -141,8 +141,17 @@ public class LevelLoaderScript : MonoBehaviour {
 		diag.y_axis_rotation = true;
 		diag.height = 300;
 
+		GameObstacle spikeArea = new GameObstacle();
+		spikeArea.obs = this.spikeAreaObs;
+		spikeArea.min_x = 0;
+		spikeArea.max_x = 0;
+		spikeArea.left_rotation = 0;
+		spikeArea.right_rotation = 180;
+		spikeArea.y_axis_rotation = true;
+		spikeArea.height = 200;
+
 		GameObstacle spikeArea2 = new GameObstacle();
-		spikeArea2.obs = this.spikeAreaObs;
+		spikeArea2.obs = this.spikeAreaObs2;
 		spikeArea2.min_x = 0;
 		spikeArea2.max_x = 0;
 		spikeArea2.left_rotation = 0;
@@ -151,22 +160,13 @@ public class LevelLoaderScript : MonoBehaviour {
 		spikeArea2.height = 200;
 
 		GameObstacle spikeArea3 = new GameObstacle();
-		spikeArea3.obs = this.spikeAreaObs2;
+		spikeArea3.obs = this.spikeAreaObs3;
 		spikeArea3.min_x = 0;
-		spikeArea3.max_x = 0;
+		spikeArea3.max_x = 70;
 		spikeArea3.left_rotation = 0;
-		spikeArea3.right_rotation = 180;
+		spikeArea3.right_rotation = 0;
 		spikeArea3.y_axis_rotation = true;
 		spikeArea3.height = 200;
-
-		GameObstacle spikeArea4 = new GameObstacle();
-		spikeArea4.obs = this.spikeAreaObs3;
-		spikeArea4.min_x = 0;
-		spikeArea4.max_x = 70;
-		spikeArea4.left_rotation = 0;
-		spikeArea4.right_rotation = 0;
-		spikeArea4.y_axis_rotation = true;
-		spikeArea4.height = 200;
 
 		GameObstacle ballSpike = new GameObstacle();
 		ballSpike.obs = this.ballSpikeObs;
@@ -200,10 +200,10 @@ public class LevelLoaderScript : MonoBehaviour {
 		obstacles.Add(triangle);
 		obstacles.Add(diag);
 		obstacles.Add(funnel);
+		obstacles.Add(branchSpikes);
 		obstacles.Add(spikeArea);
 		obstacles.Add(spikeArea2);
 		obstacles.Add(spikeArea3);
-		obstacles.Add(spikeArea4);
 		obstacles.Add(ballMove);
 		obstacles.Add(ballSpike);
 		obstacles.Add(wallSpikes);
