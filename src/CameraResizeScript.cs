@@ -44,14 +44,12 @@ public class CameraResizeScript : MonoBehaviour {
             {
                 resizeCamera();
                 // In the balloon menu, the camera frames a point 90 units below the balloon.
-                Vector3 new_p = new Vector3(offset.x, balloon.transform.position.y - 90 + offset.y, balloon.transform.position.z + offset.z);
-                transform.position = new_p ;
+                transform.position = new Vector3(offset.x, balloon.transform.position.y - 90 + offset.y, balloon.transform.position.z + offset.z);
                 transform.LookAt(new Vector3(0, balloon.transform.position.y - 90, balloon.transform.position.z) );
             } else
             {
                 resizeCamera();
-                Vector3 new_p = new Vector3(offset.x, balloon.transform.position.y + offset.y, balloon.transform.position.z + offset.z);
-                transform.position = new_p;
+                transform.position = new Vector3(offset.x, balloon.transform.position.y + offset.y, balloon.transform.position.z + offset.z);
                 transform.LookAt(new Vector3(0, balloon.transform.position.y, balloon.transform.position.z));
             }
         }

@@ -204,9 +204,8 @@ public class DragScript : MonoBehaviour
             {
                 dragging = true;
                 bd.pressed = true;
-                Vector3 temp = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(t.position.x,
+                drag_pos = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(t.position.x,
                 t.position.y,UnityEngine.Camera.main.transform.position.z));
-                drag_pos = temp;
                 dragX = 0.0f;
 
             }
@@ -236,9 +235,8 @@ public class DragScript : MonoBehaviour
         {
             dragging = true;
             bd.pressed = true;
-            Vector3 temp = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,
+            drag_pos = UnityEngine.Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,
                 Input.mousePosition.y, UnityEngine.Camera.main.transform.position.z));
-            drag_pos = temp;
             dragX = 0.0f;
         }
         else if (Input.GetMouseButtonUp(0))

@@ -68,14 +68,13 @@ public class LoseScreenScript : MonoBehaviour {
 	}
 
 	private void rewardedVideoCompleted(RewardedAdNetwork adNetwork, AdPlacement adp){
-		RetryCircleScript rs = transform.Find ("retry_circle").GetComponent<RetryCircleScript> ();
 		Advertising.RewardedAdSkipped -= rewardedVideoSkipped;
 		Advertising.RewardedAdCompleted -= rewardedVideoCompleted;
 		retry_circle.alpha = 0;
 		GetComponent<Animator>().SetBool("show_lose_screen", false);
 		GetComponent<CanvasGroup>().alpha = 0;
 		GetComponent<CanvasGroup>().interactable = false;
-		rs.revivePlayer.Invoke ();
+		transform.Find ("retry_circle").GetComponent<RetryCircleScript> ().revivePlayer.Invoke ();
 	}
 
 	public void removeRetryCircle() {
